@@ -33,6 +33,7 @@ public class ArcadeView : View
         SingletonMono<AudioManager>.I.PlayMusic(MusicIndex.ARCADE);
 
         SingletonMono<GameManager>.I.map = 0;
+        this.mapIndex = 0;
         
         stageName.text = ConfigDataManager.configBattleMap.records[0].name;
 

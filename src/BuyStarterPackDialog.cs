@@ -24,6 +24,7 @@ public class BuyStarterPackDialog : BaseDialog
         if ((DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.starterPackTime).TotalSeconds >= 3.599964e+08)
         {
             DialogManager.Hide();
+            LBL_LIMIT.gameObject.SetActive(false);
         }
         else
         {
@@ -31,7 +32,6 @@ public class BuyStarterPackDialog : BaseDialog
             LBL_LIMIT.gameObject.SetActive(true);
             StartCoroutine(CountDown());
         }
-        LBL_LIMIT.gameObject.SetActive(false);
     }
 
     IEnumerator CountDown()

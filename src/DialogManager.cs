@@ -34,6 +34,10 @@ public class DialogManager : SingletonMono<DialogManager>
 		prefabPathDict[DialogIndex.YesNoDialog] = "YesNoDialog";
 		prefabPathDict[DialogIndex.BoosterDialog] = "BoosterDialog";
 		prefabPathDict[DialogIndex.AchievementDialog] = "AchievementDialog";
+		prefabPathDict[DialogIndex.BuyComboPack1Dialog] = "BuyComboPack1Dialog";
+		prefabPathDict[DialogIndex.BuyComboPack2Dialog] = "BuyComboPack2Dialog";
+		prefabPathDict[DialogIndex.BuyPoorComboPack1Dialog] = "BuyPoorComboPack1Dialog";
+		prefabPathDict[DialogIndex.BuyPoorComboPack2Dialog] = "BuyPoorComboPack2Dialog";
 		listPrefab = new List<BaseDialog>();
 		currentDialog = null;
 	}

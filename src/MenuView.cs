@@ -5,6 +5,7 @@ using DG.Tweening;
 using System.Collections.Generic;
 using Newtonsoft.Json;
 using System;
+using EltaZaUtils;
 
 /// <summary>
 /// Main menu view. It drives the daily login, free casino spin and starter pack timers, the daily
@@ -47,6 +48,10 @@ public class MenuView : View
          {
              OBJ_OFFER_WALL_NOTE.SetActive(avaiable);
          };
+        if (shouldShowStarter && BTN_STARTER_PACK.gameObject.activeSelf)
+        {
+            StartCoroutine(ShowStarterPack());
+        }
         shouldShowStarter = false;
         Refresh();
     }
@@ -292,7 +297,10 @@ public class MenuView : View
             // children in the hierarchy changes what is hidden.
             STARTER_PACK_GROUP.GetChild(2).gameObject.SetActive(false);
         }
-        
+        else
+        {
+            StartCoroutine("StarterPackCountdown");
+        }
     }
 
     IEnumerator StarterPackCountdown()
@@ -336,9 +344,8 @@ public class MenuView : View
 
     void Update()
     {
-        // GetKey is true on every frame the key is held, so Show is called on each of those
-        // frames.
-        if (Input.GetKey(KeyCode.Escape))
+        // GetKeyDown is true only on the frame the key goes down, so holding it shows one dialog.
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             DialogManager.Show(DialogIndex.ExitGameDialog);
         }

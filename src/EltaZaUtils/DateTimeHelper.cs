@@ -1,0 +1,12 @@
+using System;
+
+namespace EltaZaUtils
+{
+    public static class DateTimeHelper
+    {
+        public static DateTime GetTimeNow()
+        {
+            return DateTime.Now;
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class GlobalGUI : SingletonMono<GlobalGUI>
+{
+    public LoadUIView loadUIView;
+    public LoadBattle loadBattle;
+    public Material GrayscaleMaterial;
+}
