@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class AdsManager : MonoBehaviour
 {
-    public enum AdsVideoEndError { None, Skipped, Failed }
+    public enum AdsVideoEndError { None }
 
     public event Action<bool> OnOfferRewardAvaiable;
 
