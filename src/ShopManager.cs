@@ -19,7 +19,9 @@ public class ShopManager : SingletonMono<ShopManager>
             if (paid)
             {
                 var iapPurchased = SingletonMono<DataManager>.I.saveData.iapPurchased;
-                iapPurchased[productId] = (iapPurchased.ContainsKey(productId) ? iapPurchased[productId] : 0) + 1;
+                int count;
+                iapPurchased.TryGetValue(productId, out count);
+                iapPurchased[productId] = count + 1;
                 SingletonMono<DataManager>.I.SaveGameData();
                 ViewManager.RefreshView();
             }
