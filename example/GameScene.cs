@@ -129,21 +129,25 @@ public static class GameScene
     }
 
     /// <summary>
-    /// The scene's objects in hierarchy order.
+    /// The scene's shown (active) objects in hierarchy order.
     /// </summary>
-    public static IEnumerable<GameObject> All()
+    public static IEnumerable<GameObject> Shown()
     {
-        return Host.Roots.SelectMany(root => Descendants(root.transform));
+        return Host.Roots.SelectMany(root => Shown(root.transform));
     }
 
-    static IEnumerable<GameObject> Descendants(Transform transform)
+    static IEnumerable<GameObject> Shown(Transform transform)
     {
-        return new[] { transform.gameObject }.Concat(Enumerable.Range(0, transform.childCount).SelectMany(i => Descendants(transform.GetChild(i))));
+        if (!transform.gameObject.activeSelf)
+        {
+            return Enumerable.Empty<GameObject>();
+        }
+        return new[] { transform.gameObject }.Concat(Enumerable.Range(0, transform.childCount).SelectMany(i => Shown(transform.GetChild(i))));
     }
 
     public static Component Find(Type type)
     {
-        return All().Where(o => o.activeInHierarchy).Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
+        return Shown().Select(o => o.GetComponent(type)).FirstOrDefault(c => c != null);
     }
 
     public static T Find<T>() where T : Component
@@ -153,7 +157,7 @@ public static class GameScene
 
     public static void Click(string name, int index = 0)
     {
-        All().Where(o => o.activeInHierarchy && o.name == name).Select(o => o.GetComponent<Button>()).Where(b => b != null).ElementAt(index).onClick.Invoke();
+        Shown().Where(o => o.name == name).Select(o => o.GetComponent<Button>()).Where(b => b != null).ElementAt(index).onClick.Invoke();
     }
 
     public static List<DialogIndex> Dialogs()

@@ -40,7 +40,7 @@ public static class Program
     static void PrintScreen()
     {
         Console.WriteLine("== view: " + SingletonMono<ViewManager>.I.currentViewIndex + ", dialogs: [" + string.Join(", ", GameScene.Dialogs()) + "]");
-        foreach (Text text in GameScene.All().Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Text>()).Where(t => t != null))
+        foreach (Text text in GameScene.Shown().Select(o => o.GetComponent<Text>()).Where(t => t != null))
         {
             Console.WriteLine("   " + text.name + ": " + text.text);
         }

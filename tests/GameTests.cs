@@ -53,13 +53,13 @@ public class GameTests
         Tap("ViewManager.SwitchView MenuView");
     }
 
-    static GameObject Active(string name) => GameScene.All().FirstOrDefault(o => o.activeInHierarchy && o.name == name);
+    static GameObject Active(string name) => GameScene.Shown().FirstOrDefault(o => o.name == name);
     static string Text(string name) => Active(name).GetComponent<Text>().text;
     static T Find<T>() where T : Component => GameScene.Find<T>();
     static SaveData Save => SingletonMono<DataManager>.I.saveData;
     static ViewIndex View => SingletonMono<ViewManager>.I.currentViewIndex;
     static DialogIndex[] Dialogs => GameScene.Dialogs().ToArray();
-    static ViewIndex[] ShownViews => GameScene.All().Where(o => o.activeInHierarchy).Select(o => o.GetComponent<View>()).Where(v => v != null).Select(v => v.viewID).ToArray();
+    static ViewIndex[] ShownViews => GameScene.Shown().Select(o => o.GetComponent<View>()).Where(v => v != null).Select(v => v.viewID).ToArray();
 
     [Test]
     public void GameOpensOnTheMenu()
