@@ -46,7 +46,7 @@ public class BuyStarterPackDialog : BaseDialog
             yield return new WaitForSeconds(1f);
         } while (remainTime >= 0);
         yield return null;
-        DialogManager.Hide();
+        DialogManager.Hide(this);
     }
 
     /// <summary>

@@ -133,11 +133,15 @@ public class DialogManager : SingletonMono<DialogManager>
 			Resources.UnloadUnusedAssets();
 		}
 
-		// The dialog beneath becomes current and walks in again.
+		// The dialog beneath becomes current and walks in again; with none left, none is current.
 		if (listPrefab.Count > 0)
 		{
 			currentDialog = listPrefab[listPrefab.Count - 1];
 			StartCoroutine("ExecuteWalkIn");
+		}
+		else
+		{
+			currentDialog = null;
 		}
 
 		// The callback runs after the stack has been updated, so any dialog it shows lands on top.

@@ -44,10 +44,8 @@ public class MenuView : View
         isOpenDailyTask = false;
 
         OBJ_OFFER_WALL_NOTE.SetActive(false);
-        SingletonMono<AdsManager>.I.OnOfferRewardAvaiable += delegate (bool avaiable)
-         {
-             OBJ_OFFER_WALL_NOTE.SetActive(avaiable);
-         };
+        // Removed again in WalkedOut, so a pooled menu set up once more holds one handler.
+        SingletonMono<AdsManager>.I.OnOfferRewardAvaiable += OnOfferRewardAvaiable;
         if (shouldShowStarter && BTN_STARTER_PACK.gameObject.activeSelf)
         {
             StartCoroutine(ShowStarterPack());
@@ -57,6 +55,11 @@ public class MenuView : View
     }
 
     private static bool shouldShowStarter = true;
+
+    void OnOfferRewardAvaiable(bool avaiable)
+    {
+        OBJ_OFFER_WALL_NOTE.SetActive(avaiable);
+    }
 
     public override void Refresh()
     {
@@ -120,6 +123,7 @@ public class MenuView : View
         // A StopCoroutine call with a string only stops coroutines started by name, which is why
         // SetupDailyLogin starts DailyLoginCountdown with a string.
         StopCoroutine("DailyLoginCountdown");
+        SingletonMono<AdsManager>.I.OnOfferRewardAvaiable -= OnOfferRewardAvaiable;
     }
 
     public void OnStartGame()
@@ -267,9 +271,10 @@ public class MenuView : View
         do
         {
             // For example, a last free spin 7200 s ago gives 3600 s, shown as "01:00:00". The loop
-            // stops once this goes negative, and the label is then replaced with "FREE SPIN".
+            // stops once this goes negative, showing "00:00:00" until the label is replaced with
+            // "FREE SPIN".
             remainTime = 10800f - (DateTimeHelper.GetTimeNow() - SingletonMono<DataManager>.I.saveData.lastFreeCasino).TotalSeconds;
-            LBL_CASINO_TIME.text = GetTimeString((int)remainTime);
+            LBL_CASINO_TIME.text = GetTimeString((int)Math.Max(remainTime, 0));
             yield return new WaitForSeconds(1);
         }
         while (remainTime >= 0);

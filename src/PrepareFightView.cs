@@ -10,6 +10,15 @@ public class PrepareFightView : View
 {
     public SkeletonGraphic p1Image;
     public SkeletonGraphic p2Image;
+    Vector2 p1StartPosition;
+    Vector2 p2StartPosition;
+
+    void Awake()
+    {
+        // Where the prefab places the fighters; each showing slides them in from there again.
+        p1StartPosition = p1Image.GetComponent<RectTransform>().anchoredPosition;
+        p2StartPosition = p2Image.GetComponent<RectTransform>().anchoredPosition;
+    }
 
     public override void Setup(ViewParams viewParams)
     {
@@ -23,6 +32,9 @@ public class PrepareFightView : View
         configData = ConfigDataManager.configFighter.records[SingletonMono<GameManager>.I.npc];
         p2Image.Skeleton.SetSkin(configData.skin_name);
         p2Image.Skeleton.SetSlotsToSetupPose();
+
+        p1Image.GetComponent<RectTransform>().anchoredPosition = p1StartPosition;
+        p2Image.GetComponent<RectTransform>().anchoredPosition = p2StartPosition;
     }
 
     public override void WalkedIn()

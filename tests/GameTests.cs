@@ -105,6 +105,9 @@ public class GameTests
         DialogManager.Hide();
         Assert.That(DialogManager.CurrentDialog(), Is.SameAs(first));
         Assert.That(Text("msg"), Is.EqualTo("first"));
+
+        DialogManager.Hide();
+        Assert.That(DialogManager.CurrentDialog(), Is.Null, "no hidden dialog stays current");
     }
 
     [Test]
@@ -365,6 +368,12 @@ public class GameTests
         Assert.That(prepare.p1Image.GetComponent<RectTransform>().anchoredPosition.x, Is.EqualTo(250f));
         Assert.That(prepare.p2Image.GetComponent<RectTransform>().anchoredPosition.x, Is.EqualTo(-250f));
         Assert.That(ShownViews, Is.EqualTo(new[] { ViewIndex.EmptyView }));
+
+        // The next match shows the pooled view again, and the fighters slide in once more.
+        SingletonMono<GameManager>.I.OnPlay();
+        Host.Run(0.5f);
+        Assert.That(prepare.p1Image.GetComponent<RectTransform>().anchoredPosition.x, Is.LessThan(250f));
+        Assert.That(prepare.p2Image.GetComponent<RectTransform>().anchoredPosition.x, Is.GreaterThan(-250f));
     }
 
     [Test]
