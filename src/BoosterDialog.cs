@@ -83,8 +83,6 @@ public class BoosterDialog : BaseDialog
             return;
         }
 
-        // The booster type is copied into a local so the nested callbacks below can use it.
-        int cacheValue = boostType;
         var param = new MessageWithOptionDialogParams();
         param.option = "Watch";
         param.defaultOption = "No";
@@ -100,7 +98,7 @@ public class BoosterDialog : BaseDialog
                 DialogManager.Show(DialogIndex.MessageDialog, param2);
                 return;
             }
-            SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START", "placement", "BOOSTER_TYPE_" + cacheValue);
+            SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_START", "placement", "BOOSTER_TYPE_" + boostType);
             bool success = SingletonMono<AdsManager>.I.ShowVideo((status) =>
             {
                 // Only a completed video grants the reward: three uses of the chosen booster, for
@@ -108,12 +106,12 @@ public class BoosterDialog : BaseDialog
                 // it to USE and the player still has to select it.
                 if (status == AdsManager.AdsVideoEndError.None)
                 {
-                    SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_DONE", "placement", "BOOSTER_TYPE_" + cacheValue);
-                    if (cacheValue == 0)
+                    SingletonMono<TrackingManager>.I.TrackEvent("REWARD_VIDEO_DONE", "placement", "BOOSTER_TYPE_" + boostType);
+                    if (boostType == 0)
                     {
                         SingletonMono<DataManager>.I.saveData.boostPower += 3;
                     }
-                    else if (cacheValue == 1)
+                    else if (boostType == 1)
                     {
                         SingletonMono<DataManager>.I.saveData.boostHp += 3;
                     }
@@ -133,11 +131,11 @@ public class BoosterDialog : BaseDialog
                 DialogManager.Show(DialogIndex.MessageDialog, param2);
             }
         };
-        if (cacheValue == 0)
+        if (boostType == 0)
         {
             param.msg = "Watch ads to boost 30% DMG for 3 matchs!!";
         }
-        else if (cacheValue == 1)
+        else if (boostType == 1)
         {
             param.msg = "Watch ads to boost 50% HP for 3 matchs!!";
         }

@@ -331,8 +331,7 @@ public class MenuView : View
         // 7199.
         DateTime dateTimeEndDay = new DateTime(dateTimeNow.Year, dateTimeNow.Month, dateTimeNow.Day, 23, 59, 59, 999);
 
-        int result = (int)(dateTimeEndDay - dateTimeNow).TotalSeconds;
-        return result;
+        return (int)(dateTimeEndDay - dateTimeNow).TotalSeconds;
     }
 
     /// <summary>

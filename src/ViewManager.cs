@@ -228,10 +228,9 @@ public class ViewManager : SingletonMono<ViewManager>
 		if (currentView != null)
 		{
             // Giải phóng bộ nhớ cũ
-            Texture2D[] texturesUnloadWhenDestroy = currentView.texturesUnloadWhenDestroy;
             // The array must not be null; null entries are skipped. Textures are unloaded before
             // the view returns to the pool.
-            foreach (Texture2D texture in texturesUnloadWhenDestroy)
+            foreach (Texture2D texture in currentView.texturesUnloadWhenDestroy)
             {
                 if (texture != null) Resources.UnloadAsset(texture);
             }
